@@ -54,10 +54,21 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
+		Vector3 worldPosition;
 		Transform parentTransform;
 		readonly List<Transform> children = new List<Transform> ();
+
+		// Children move along with their parent.
+		public Vector3 position {
+			get => worldPosition;
+			set {
+				foreach (var c in children) {
+					c.position = new Vector3 (c.worldPosition.x + value.x - worldPosition.x, c.worldPosition.y + value.y - worldPosition.y, c.worldPosition.z + value.z - worldPosition.z);
+				}
+				worldPosition = value;
+			}
+		}
 
 		public Transform parent {
 			get => parentTransform;
