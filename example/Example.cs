@@ -130,6 +130,7 @@ public static class Example
 		manager.CAdd = ui ["CAdd"];
 		manager.obj1 = ui ["Obj1"];
 		manager.ContinueBtn = ui ["ContinueBtn"];
+		manager.RatePanel = ui ["RatePanel"];
 		manager.buttonSound = Clip ("buttonSound");
 
 		dialogs.successPanel = ui ["SuccessPanel"];

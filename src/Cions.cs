@@ -22,8 +22,7 @@ public class Cions : MonoBehaviour
 
     public void OnTriggerEnter(Collider col)
     {
-        // Tag match is case-sensitive: only objects tagged exactly "player" collect.
-        if (col.gameObject.tag == "player")
+        if (col.gameObject.tag == "Player")
         {
          
             Debug.Log("Coin Add");

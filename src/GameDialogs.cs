@@ -85,6 +85,7 @@ public class GameDialogs : MonoBehaviour {
 	}
 
 	public void ShowAdd() {
+		MoPubAds.showAd (MoPubAds._interstitialOnGpEndId);
 	}
 
 	public void Dia_CommercialBreak() {

@@ -37,6 +37,7 @@ public class GameManager : MonoBehaviour {
 	bool Next = false;
 
 	public GameObject ContinueBtn;
+	public GameObject RatePanel;
 
 	void Awake (){
 		restart = false;
@@ -202,14 +203,18 @@ public class GameManager : MonoBehaviour {
 		// Once Rated is 1, the rating branches fall back to ads.
 		PlayerPrefs.SetInt ("Rated", 1);
 		AGameUtils.rateUsLink ();
+		RatePanel.SetActive (false);
 	}
 
 	public void OnLater() {
 		// The prompt stops being chosen after two dismissals.
 		PlayerPrefs.SetInt ("RateSeen", PlayerPrefs.GetInt ("RateSeen", 0) + 1);
+		RatePanel.SetActive (false);
 	}
 
 	public void OnSuccessRate() {
+		OnSuccess ();
+		RatePanel.SetActive (true);
 	}
 
 	public void OnTapPause() {

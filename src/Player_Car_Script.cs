@@ -80,7 +80,7 @@ public class Player_Car_Script : MonoBehaviour {
 
 	public void Change_Camera_Pressed()
 	{
-		switcher = 1;
+		switcher++;
 		print ("Value = " + switcher);
 		switcher = switcher % 3;
 	}
