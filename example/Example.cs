@@ -56,10 +56,10 @@ public static class Example
 					Engine.Frame (0.02f);
 				}
 			} else if (w [0] == "show" && w.Length == 1) {
-				GameObject cam = Find ("MainCamera");
 				Console.WriteLine ($"scene {SceneManager.GetActiveScene ().name} ({Application.loadedLevel}), timeScale {Time.timeScale}, CurrLevelIndex {GlobalScripts.CurrLevelIndex}");
 				Console.WriteLine ("active: " + string.Join (" ", Engine.Objects.Where (o => o.activeInHierarchy).Select (o => o.name)));
 				Console.WriteLine (string.Join (", ", Keys.Select (k => k + " = " + PlayerPrefs.GetInt (k))));
+				GameObject cam = Find ("MainCamera");
 				Console.WriteLine ($"car {Find ("Car").transform.position}, camera {cam.transform.position}");
 				Console.WriteLine ($"CameraControl {cam.GetComponent<CameraControl> ().enabled}, SmoothFolloww {cam.GetComponent<SmoothFolloww> ().enabled}");
 			} else {
