@@ -22,7 +22,7 @@ public class Cions : MonoBehaviour
 
     public void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.tag == "Player")
+        if (col.gameObject.tag == "Player" && audio_cheker)
         {
          
             Debug.Log("Coin Add");

@@ -74,7 +74,9 @@ public class GameDialogs : MonoBehaviour {
 	public void ShowUI(){
 		if(PauseBtn!=null){
 		PauseBtn.SetActive (true);
-		GameControls.SetActive (true);
+		if (GameControls != null) {
+			GameControls.SetActive (true);
+		}
 		}
 	}
 
@@ -160,7 +162,7 @@ public class GameDialogs : MonoBehaviour {
 		PauseBtn.SetActive(true);
 		// This undoes the deactivation done in Dia_Paused.
 		GameObject.FindGameObjectWithTag("GameController").GetComponent<VehicleMenu> ().Player.SetActive (true);
-		if (GameControls != null) {
+		if (pausedPanel != null) {
 			pausedPanel.SetActive(false);
 		} 
 	}
@@ -332,9 +334,14 @@ public class GameDialogs : MonoBehaviour {
 		
 	public void resetLevel() {
 		Debug.Log("Restet");
-		// LoadScene finishes on the next frame, so StartGame runs on the current scene's
+		// LoadScene finishes on the next frame, so StartGame waits for the reloaded scene's
 		// GameManager.
+		SceneManager.sceneLoaded += StartReloadedLevel;
 		SceneManager.LoadScene("PlayableScene(Morning)");
+	}
+
+	static void StartReloadedLevel(Scene scene, LoadSceneMode mode) {
+		SceneManager.sceneLoaded -= StartReloadedLevel;
 		GameManager.instance.StartGame();
 	}
 }

@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine, which is not rebuilt here: only the members that the scripts in
-// src/ call, and a small host loop (Engine) that plays the engine's part: scene loads, Awake, Start,
-// Update, coroutines, Invoke and messages.
+// src/ call, and a small host loop (Engine) that plays the engine's part: scene loads, Awake,
+// sceneLoaded, Start, Update, coroutines, Invoke and messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -185,8 +186,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The engine's part: a frame of N unscaled seconds loads a pending scene, calls Awake and Start
-	/// once, runs Update, then fires due Invoke calls and resumes due coroutines on scaled time.
+	/// The engine's part: a frame of N unscaled seconds loads a pending scene, calls Awake, then
+	/// sceneLoaded after a load, and Start once, runs Update, then fires due Invoke calls and resumes
+	/// due coroutines on scaled time.
 	/// </summary>
 	public static class Engine
 	{
@@ -194,6 +196,7 @@ namespace UnityEngine
 		public static string[] BuildScenes = { };
 		public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action> ();
 		internal static string activeScene = "", pendingScene;
+		internal static Action<Scene, LoadSceneMode> sceneLoaded;
 		internal static double time;
 		internal static readonly List<(MonoBehaviour owner, string method, double due)> invokes = new List<(MonoBehaviour, string, double)> ();
 		internal static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> coroutines = new List<(MonoBehaviour, IEnumerator, double)> ();
@@ -201,7 +204,8 @@ namespace UnityEngine
 
 		public static void Frame (float seconds)
 		{
-			if (pendingScene != null) {
+			bool loaded = pendingScene != null;
+			if (loaded) {
 				Objects.Clear ();
 				invokes.Clear ();
 				coroutines.Clear ();
@@ -217,6 +221,9 @@ namespace UnityEngine
 			foreach (var b in Live ().Where (b => !b.awoken)) {
 				b.awoken = true;
 				Call (b, "Awake");
+			}
+			foreach (var d in loaded && sceneLoaded != null ? sceneLoaded.GetInvocationList () : new Delegate[0]) {
+				Run (d.Method, d.Target, new object[] { SceneManager.GetActiveScene (), LoadSceneMode.Single });
 			}
 			foreach (var b in Live ().Where (b => !b.started && b.enabled)) {
 				b.started = true;
@@ -292,11 +299,14 @@ namespace UnityEngine.SceneManagement
 		public string name;
 	}
 
+	public enum LoadSceneMode { Single }
+
 	public static class SceneManager
 	{
 		public static void LoadScene (int sceneBuildIndex) => Engine.pendingScene = Engine.BuildScenes [sceneBuildIndex];
 		public static void LoadScene (string sceneName) => Engine.pendingScene = sceneName;
 		public static void LoadSceneAsync (string sceneName) => LoadScene (sceneName);
 		public static Scene GetActiveScene () => new Scene { name = Engine.activeScene };
+		public static event Action<Scene, LoadSceneMode> sceneLoaded { add => Engine.sceneLoaded += value; remove => Engine.sceneLoaded -= value; }
 	}
 }
