@@ -222,8 +222,10 @@ namespace UnityEngine
 				b.awoken = true;
 				Call (b, "Awake");
 			}
-			foreach (var d in loaded && sceneLoaded != null ? sceneLoaded.GetInvocationList () : new Delegate[0]) {
-				Run (d.Method, d.Target, new object[] { SceneManager.GetActiveScene (), LoadSceneMode.Single });
+			if (loaded && sceneLoaded != null) {
+				foreach (var d in sceneLoaded.GetInvocationList ()) {
+					Run (d.Method, d.Target, new object[] { SceneManager.GetActiveScene (), LoadSceneMode.Single });
+				}
 			}
 			foreach (var b in Live ().Where (b => !b.started && b.enabled)) {
 				b.started = true;
