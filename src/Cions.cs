@@ -4,14 +4,14 @@ public class Cions : MonoBehaviour
 {
 
 	public GameObject GameManager;
-    bool audio_cheker;
+    bool canCollect;
     AudioSource audioSource;
     public AudioClip audio;
 
     // Use this for initialization
     void Start()
     {
-        audio_cheker = true;
+        canCollect = true;
     }
 
     // Update is called once per frame
@@ -22,7 +22,7 @@ public class Cions : MonoBehaviour
 
     public void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.tag == "Player" && audio_cheker)
+        if (col.gameObject.tag == "Player" && canCollect)
         {
          
             Debug.Log("Coin Add");
@@ -34,7 +34,7 @@ public class Cions : MonoBehaviour
                 gameObject.GetComponent<MeshRenderer>().enabled = false;
                 GameManager.GetComponent<VehicleMenu>().Add_Coin(); 
                 Debug.Log("Coins Add");
-                audio_cheker = false;
+                canCollect = false;
                 // Invoke finds the method by name, so renaming distroy silently stops
                 // deactivation.
                 Invoke("distroy",2f);
@@ -48,6 +48,6 @@ public class Cions : MonoBehaviour
             public void distroy()
             {
             gameObject.SetActive(false);
-            audio_cheker = true;
+            canCollect = true;
             }
 }
